@@ -1,0 +1,14 @@
+namespace LicenseVerifierLibrary.Interfaces
+{
+    /// <summary>
+    /// File encryption overloads take an optional MachineId in addition to the user id.
+    /// </summary>
+    public interface ICryptService
+    {
+        string EnCrypt(string UserId, string FilePath);
+        string EnCrypt(string UserId, string MachineId, string FilePath);
+        string DeCrypt(string UserId, string FilePath);
+        string DeCrypt(string UserId, string MachineId, string FilePath);
+        string GetStringHash(string input);
+    }
+}
