@@ -23,7 +23,7 @@ namespace CheckLicense
         /// </summary>
         public static string GetLVFInstallFolder()
         {
-            return String.Format("{0}\\{1}\\{2}", ProgramFilesx86(), Settings.Default.VELRANEXFolderName, Settings.Default.LVFFolderName);
+            return String.Format("{0}\\{1}\\{2}", ProgramFilesx86(), Settings.Default.CCSFolderName, Settings.Default.LVFFolderName);
         }
         public static string GetLVFInstallFullPath()
         {

@@ -206,35 +206,35 @@ namespace LicenseVerifierLibrary
                     {
                         switch ((LicenseModels.Tools.Responses.LICENSE)program.Status)
                         {
-                            case LicenseModels.Tools.Responses.LICENSE.NEW:
+                            case LicenseModels.Tools.Responses.LICENSE.NEW_LICENSE:
                                 _logSvc.LogInfo(string.Format("Response: New License for program {0}", program.Program));
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.EXISTING:
+                            case LicenseModels.Tools.Responses.LICENSE.VALID_LICENSE:
                                 _logSvc.LogInfo(string.Format("Response: Detected Existing license for program {0}", program.Program));
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.LOCAL:
+                            case LicenseModels.Tools.Responses.LICENSE.LOCAL_DATA:
                                 _logSvc.LogInfo(string.Format("Response: Detected LOCAL license for program {0}", program.Program));
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.LIC_EXPIRED:
+                            case LicenseModels.Tools.Responses.LICENSE.LICENSE_EXPIRED:
                                 // Only the last of these messages is kept, but any one of them
                                 // marks the result as having errors.
                                 errorMessage = string.Format("License for program {0} has EXPIRED", program.Program);
                                 _logSvc.LogError(errorMessage, true);
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.DENIED:
+                            case LicenseModels.Tools.Responses.LICENSE.LICENSE_NOT_OWNED:
                                 errorMessage = string.Format("License for program {0} DENIED. Due to failure in retrieving data from database.", program.Program);
                                 _logSvc.LogError(errorMessage, true);
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.INVALID:
+                            case LicenseModels.Tools.Responses.LICENSE.INVALID_LICENSE:
                                 errorMessage = string.Format("INVALID License for program {0}", program.Program);
                                 _logSvc.LogError(errorMessage, true);
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.MAX_PC:
+                            case LicenseModels.Tools.Responses.LICENSE.MACHINE_LIMIT_REACHED:
                                 machinesError = true;
                                 RegisterLicHolders(program.ErrorAnalysis, program.Program, licInfo.Delimiter);
                                 _logSvc.LogInfo(string.Format("Response: License for program {0} DENIED. Max PCs limit reached. Detected: {1}", program.Program, program.ErrorAnalysis));
                                 break;
-                            case LicenseModels.Tools.Responses.LICENSE.MAX_USR:
+                            case LicenseModels.Tools.Responses.LICENSE.USER_LIMIT_REACHED:
                                 seatsError = true;
                                 RegisterLicHolders(program.ErrorAnalysis, program.Program, licInfo.Delimiter);
                                 _logSvc.LogInfo(string.Format("Response: License for program {0} DENIED. Max Seats limit reached. Detected: {1}", program.Program, program.ErrorAnalysis));

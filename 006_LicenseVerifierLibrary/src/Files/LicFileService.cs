@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using LicenseVerifierLibrary.Interfaces;
 using LicenseVerifierLibrary.Models;
-using LicenseVerifierLibrary.Tools.Enums;
+using static LicenseVerifierLibrary.Tools.Enums;
 using LicenseModels.DTOs;
 using Microsoft.Win32;
 

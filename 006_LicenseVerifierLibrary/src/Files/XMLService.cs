@@ -3,7 +3,7 @@ using System.Data;
 using System.Linq;
 using LicenseVerifierLibrary.Interfaces;
 using LicenseVerifierLibrary.Models;
-using LicenseVerifierLibrary.Tools.Enums;
+using static LicenseVerifierLibrary.Tools.Enums;
 using LicenseModels.DTOs;
 using System.Xml;
 

@@ -1,4 +1,4 @@
-using LicenseVerifierLibrary.Tools.Enums;
+using static LicenseVerifierLibrary.Tools.Enums;
 using System.Data;
 
 namespace LicenseVerifierLibrary.Models

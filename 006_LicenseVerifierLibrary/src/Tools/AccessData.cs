@@ -1,5 +1,4 @@
 using System;
-using Common.Constants;
 using LicenseVerifierLibrary.Encryption;
 using LicenseVerifierLibrary.Interfaces;
 using LicenseVerifierLibrary.Properties;
@@ -69,7 +68,7 @@ namespace LicenseVerifierLibrary.Tools
         /// <returns></returns>
         public string ReadUpdater(string KeyName)
         {
-            return Read(KeyName, Common.Constants.Enums.AutoUpdater_LOGKEY);
+            return Read(KeyName, Enums.AutoUpdater_LOGKEY);
         }
 
         /// <summary>
@@ -79,7 +78,7 @@ namespace LicenseVerifierLibrary.Tools
         /// <returns></returns>
         public string ReadLicenseView(string KeyName)
         {
-            return Read(KeyName, Common.Constants.Enums.LicenseView_LOGKEY);
+            return Read(KeyName, Enums.LicenseView_LOGKEY);
         }
 
         /// <summary>
@@ -107,7 +106,7 @@ namespace LicenseVerifierLibrary.Tools
         /// <returns></returns>
         public bool WriteLicenseView(string KeyName, object value)
         {
-            bool RetVal = Write(KeyName, value, Common.Constants.Enums.LicenseView_LOGKEY);
+            bool RetVal = Write(KeyName, value, Enums.LicenseView_LOGKEY);
             Console.WriteLine("LVF : AccessData::WriteLicenseView key {0} returned: {1}", KeyName, (RetVal) ? "true" : "false");
             return RetVal;
         }
