@@ -629,9 +629,9 @@ namespace LicenseVerifierLibrary
                 this._logSvc.LogInfo("Starting AutoUpdater.exe with arguments:");
                 this._logSvc.LogInfo(txtVersionPath);
 
-                // Both paths are quoted so spaces survive as single arguments. Process.Start does
-                // not wait for the updater.
-                Process.Start("\"" + pathDirAutoUp + "\"", "\"" + txtVersionPath + "\"");
+                // The instruction path is quoted so spaces survive as one argument. Process.Start
+                // does not wait for the updater.
+                Process.Start(pathDirAutoUp, "\"" + txtVersionPath + "\"");
 
                 //update end process
                 this._logSvc.LogInfo("Finishing PerfomUpdate");
@@ -714,7 +714,7 @@ namespace LicenseVerifierLibrary
                 this._logSvc.LogInfo("All " + xmlVersionPath + " true");
 
                 // Arguments are "All", the quoted XML path and "true", in that order.
-                Process.Start("\"" + pathDirAutoUp + "\"", "All \"" + xmlVersionPath + "\" " + "true");
+                Process.Start(pathDirAutoUp, "All \"" + xmlVersionPath + "\" " + "true");
 
                 this._logSvc.LogInfo("Finishing PerfomUpdate");
                 FlushLogger();
