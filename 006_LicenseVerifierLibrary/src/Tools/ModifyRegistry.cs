@@ -58,16 +58,16 @@ namespace LicenseVerifierLibrary.Tools
 
 			try
 			{
-                // The same upper-cased path is used both as the subkey and as the value name.
-                // Registry names are case-insensitive, so the case change does not affect lookup.
-                // A missing key gives null.
-                RegistryKey _rKey = rKey.OpenSubKey(@FullKeyName.ToUpper());
+                // The path up to the last backslash is the key, and the last part the value name,
+                // upper-cased as Write stores it. A missing key gives null.
+                int cut = FullKeyName.LastIndexOf('\\');
+                RegistryKey _rKey = rKey.OpenSubKey(FullKeyName.Substring(0, cut));
                 if (_rKey == null)
                     return null;
 
 				// A missing value gives null. A non-string value, such as an int that Write stored
 				// as a DWORD, fails the cast and is returned as null from the catch.
-				return (string)_rKey.GetValue(FullKeyName.ToUpper());
+				return (string)_rKey.GetValue(FullKeyName.Substring(cut + 1).ToUpper());
 			}
 			catch (Exception e)
 			{
@@ -79,8 +79,7 @@ namespace LicenseVerifierLibrary.Tools
 		}
 		public string ReadUpdater()
         {
-            // The whole subkey path is passed as the full name, so the value name is that path
-            // too.
+            // Reads the value AUTOUPDATER of Software\VELVORIX.
             return Read("Software\\VELVORIX\\AutoUpdater");
         }
 
