@@ -26,7 +26,7 @@ build() {
 run() {
     local display=()
     [ -n "${DISPLAY:-}" ] || display=(xvfb-run -a -s "-screen 0 1280x1024x24")
-    env "ProgramFiles(x86)=$pf" "${display[@]}" mono "$@"
+    "${display[@]}" env "ProgramFiles(x86)=$pf" mono "$@"
 }
 
 server() {
@@ -41,8 +41,13 @@ case "${1:-test}" in
 test)
     xunit=$(find "$(dotnet nuget locals global-packages -l | sed 's/^[^:]*: //')" -path '*xunit.runner.console/2.9.3/tools/net48/xunit.console.exe')
     export HOME; HOME=$(mktemp -d)
+    # Mono reads application settings from the entry assembly's config only, so the runner runs
+    # beside the tests, in their domain, with their config.
+    bin=tests/Security.Tests/bin/Debug
+    cp "$(dirname "$xunit")"/xunit.* "$bin/"
+    cp "$bin/Security.Tests.dll.config" "$bin/xunit.console.exe.config"
     status=0
-    run "$xunit" tests/Security.Tests/bin/Debug/Security.Tests.dll -noshadow -xml "$out/tests.xml" || status=$?
+    run "$bin/xunit.console.exe" "$bin/Security.Tests.dll" -noshadow -appdomains denied -xml "$out/tests.xml" || status=$?
     passed=$(grep -o 'passed="[0-9]*"' "$out/tests.xml" | head -1 | tr -dc 0-9)
     failed=$(grep -o 'failed="[0-9]*"' "$out/tests.xml" | head -1 | tr -dc 0-9)
     echo "$passed passed, $failed failed"

@@ -158,6 +158,14 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void WithoutTheServerRequestsCannotConnect()
+        {
+            Assert.Equal((int)LICENSE_ERROR.COULD_NOT_CONNECT_TO_SERVER, license.GET_LICENSE("alice", "ProgA"));
+            Assert.False(license.FreeLicense("alice", "ProgA"));
+            Assert.Null(license.GetProgramsFromServer("alice"));
+        }
+
+        [Fact]
         public void AReplyNotOkIsAConnectionFailure()
         {
             LicenseInfoResponseDTO reply = new LicenseInfoResponseDTO { IsOk = false, Error = "Empty Machine id" };
