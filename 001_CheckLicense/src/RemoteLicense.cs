@@ -85,7 +85,7 @@ namespace CheckLicense
                         // The copy overwrites any previous import. A missing target folder raises
                         // DirectoryNotFoundException, which is an IOException and lands in the
                         // catch below.
-                        new_path += "/C.C.S./License.lic";
+                        new_path += "/VELVORIX/License.lic";
                         System.IO.File.Copy(fdest, new_path, true);
                         // act, the location box and Reset change only after the copy succeeded.
                         act=Check.ACTIONS.LOAD_FILE;

@@ -66,7 +66,9 @@ namespace CheckLicense
                 // The registered ProgID's assembly is used only when the type resolves and its
                 // full name matches the setting. Otherwise the component is loaded from the
                 // install path.
-                System.Type _t = Type.GetTypeFromProgID(Properties.Settings.Default.LVFGacFullName);
+                System.Type _t = null;
+                // Mono has no registered ProgIDs and throws where Windows returns null.
+                try { _t = Type.GetTypeFromProgID(Properties.Settings.Default.LVFGacFullName); } catch (NotImplementedException) { }
                 if (_t != null && _t.FullName.Equals(Properties.Settings.Default.LVFGacFullName))
                 {
                     assembly = _t.Assembly;
