@@ -23,10 +23,11 @@ build() {
 }
 
 # Runs a program under Mono with ProgramFiles(x86) at the layout, under Xvfb when there is no display.
+# Mono finds the dependencies of an assembly loaded from a backslash path only on MONO_PATH.
 run() {
     local display=()
     [ -n "${DISPLAY:-}" ] || display=(xvfb-run -a -s "-screen 0 1280x1024x24")
-    "${display[@]}" env "ProgramFiles(x86)=$pf" mono "$@"
+    "${display[@]}" env "ProgramFiles(x86)=$pf" MONO_PATH="$pf/C.C.S/LicenseVerifierLibrary" mono "$@"
 }
 
 server() {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
@@ -95,6 +96,10 @@ namespace Security.Tests
     public sealed class StandInServer : IDisposable
     {
         public readonly string Updates = Path.Combine(Path.GetTempPath(), "updates-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// What the stand-in printed: one line for each request it got.
+        /// </summary>
+        public readonly List<string> Output = new List<string>();
         private readonly Process process;
 
         public StandInServer()
@@ -105,6 +110,7 @@ namespace Security.Tests
                 UseShellExecute = false,
                 RedirectStandardOutput = true
             });
+            process.OutputDataReceived += (sender, line) => { lock (Output) Output.Add(line.Data); };
             process.BeginOutputReadLine();
             for (int i = 0; i < 100; i++)
             {
