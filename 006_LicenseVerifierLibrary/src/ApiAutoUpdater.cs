@@ -5,7 +5,10 @@ using System.Net;
 using System.Net.Http;
 using System.Reflection;
 using System.Threading.Tasks;
-using LicenseVerifierLibrary.Properties;
+using LicenseVerifierLibrary.Connect;
+using LicenseVerifierLibrary.Encryption;
+using LicenseVerifierLibrary.Files;
+using LicenseVerifierLibrary.Interfaces;
 using LicenseVerifierLibrary.Tools;
 using Newtonsoft.Json.Linq;
 
@@ -25,9 +28,10 @@ namespace LicenseVerifierLibrary
     /// </summary>
     public class ApiAutoUpdater
     {
-        private static readonly HttpClient _http = new HttpClient();
         private readonly string _program;
         private readonly Version _current;
+        private readonly IFilesService _fileSvc = new FilesService(new Crypt());
+        private readonly IConfigService _confSvc;
 
         /// <summary>
         /// The library's own updater.
@@ -39,6 +43,15 @@ namespace LicenseVerifierLibrary
         {
             _program = program;
             _current = current;
+            _confSvc = new AccessData(_fileSvc);
+        }
+
+        /// <summary>
+        /// Goes through the stored proxy settings, as every server call does.
+        /// </summary>
+        private HttpClient Client()
+        {
+            return new HttpClient(new HttpClientHandler { Proxy = new ConfigureProxy(_confSvc, _fileSvc).GetProxy() });
         }
 
         /// <summary>
@@ -48,8 +61,8 @@ namespace LicenseVerifierLibrary
         {
             try
             {
-                string url = LocalBackendHelper.GetBaseURL(Settings.Default.BaseURL) + "LicenseAuth/update/" + _program;
-                using (HttpResponseMessage response = await _http.GetAsync(url).ConfigureAwait(false))
+                using (HttpClient http = Client())
+                using (HttpResponseMessage response = await http.GetAsync(_confSvc.GetBaseURL() + "LicenseAuth/update/" + _program).ConfigureAwait(false))
                 {
                     if (response.StatusCode != HttpStatusCode.OK)
                     {
@@ -88,8 +101,10 @@ namespace LicenseVerifierLibrary
             try
             {
                 string file = Path.Combine(Path.GetTempPath(), Path.GetFileName(new Uri(result.DownloadUrl).LocalPath));
-                byte[] data = await _http.GetByteArrayAsync(result.DownloadUrl).ConfigureAwait(false);
-                File.WriteAllBytes(file, data);
+                using (HttpClient http = Client())
+                {
+                    File.WriteAllBytes(file, await http.GetByteArrayAsync(result.DownloadUrl).ConfigureAwait(false));
+                }
                 Process.Start(file, silent ? "/quiet" : string.Empty);
                 return true;
             }
