@@ -18,7 +18,7 @@ build() {
     dotnet build Security.sln -nologo -v q -clp:ErrorsOnly
     # Install layout: the library where CheckLicense loads it, the updater where the library starts it.
     mkdir -p "$pf/C.C.S/LicenseVerifierLibrary" "$pf/VELVORIX/LicenseTools"
-    cp 006_LicenseVerifierLibrary/bin/Debug/*.dll "$pf/C.C.S/LicenseVerifierLibrary/"
+    cp 006_LicenseVerifierLibrary/bin/Debug/*.dll* "$pf/C.C.S/LicenseVerifierLibrary/"
     cp stubs/AutoUpdater/bin/Debug/AutoUpdater.exe "$pf/VELVORIX/LicenseTools/"
 }
 
