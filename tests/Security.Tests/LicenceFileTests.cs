@@ -61,7 +61,10 @@ namespace Security.Tests
         public void AnotherUsersFileIsAMismatch()
         {
             WriteLicence(30);
-            Assert.Equal((int)LICENSE_ERROR.LOCAL_LICENSE_MISMATCH, license.CheckLicense("bob", "ProgA", 3));
+            // Another user's key nearly always fails the decryption (a mismatch); the rare garbage
+            // that passes it fails to parse, which LoadLicFile reports as no file.
+            Assert.Contains(license.CheckLicense("bob", "ProgA", 3), new[] { (int)LICENSE_ERROR.LOCAL_LICENSE_MISMATCH, (int)LICENSE_ERROR.FILE_NOT_EXIST });
+            Assert.Equal((int)LICENSE_ERROR.LICENSE_GRANTED, license.CheckLicense("alice", "ProgA", 3));
         }
 
         [Fact]

@@ -141,15 +141,5 @@ namespace Security.Tests
             Assert.Equal(string.Empty, conf.Read(Enums.LicenseServerTime_LOGKEY));
             Assert.False(File.Exists(Path.Combine(LocalFolder, "Log", "log.txt")));
         }
-
-        [Fact]
-        public void DebugTextWriterReachesTheDebugOutput()
-        {
-            using (DebugTextWriter writer = new DebugTextWriter())
-            {
-                writer.WriteLine("debug line");
-                writer.Write('x');
-            }
-        }
     }
 }

@@ -43,8 +43,18 @@ namespace Security.Tests
         private static void Clear()
         {
             FilesService.Test = false;
-            if (Directory.Exists(LocalFolder))
-                Directory.Delete(LocalFolder, true);
+            // The background update checks may write into the folder while it is deleted.
+            for (int i = 0; Directory.Exists(LocalFolder); i++)
+            {
+                try
+                {
+                    Directory.Delete(LocalFolder, true);
+                }
+                catch (IOException) when (i < 5)
+                {
+                    Thread.Sleep(100);
+                }
+            }
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\VELVORIX", false);
         }
 
