@@ -58,6 +58,28 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void SettingsShowTheLibraryValuesAndStoreCredentialsAndLog()
+        {
+            license.SetUserID("alice");
+            using (LicenseView.Settings form = new LicenseView.Settings(license, new SResourcer(), "alice"))
+            {
+                form.Show();
+                Assert.Equal(license.GetMachineID(), Find<TextBox>(form, "txtMacID").Text);
+                Assert.Equal("alice", Find<TextBox>(form, "txtUID").Text);
+                Assert.True(Find<CheckBox>(form, "DefaultCheck").Checked);
+
+                Find<CheckBox>(form, "DefaultCheck").Checked = false;
+                Find<TextBox>(form, "UserText").Text = "bob";
+                Find<TextBox>(form, "AddressText").Text = "http://127.0.0.1:3128";
+                Find<CheckBox>(form, "chkLog").Checked = true;
+                Find<Button>(form, "btnOK").PerformClick();
+            }
+
+            Assert.Equal(new object[] { "bob", "", "http://127.0.0.1:3128", "", "" }, license.GetCredentials().Rows[0].ItemArray);
+            Assert.True(license.GetLog());
+        }
+
+        [Fact]
         public void TheChosenLanguageIsStoredForTheNextStart()
         {
             try

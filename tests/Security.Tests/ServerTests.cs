@@ -111,6 +111,14 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void LicenseViewChecksForItsOwnUpdates()
+        {
+            Assert.False(LicenseView.ApiUpdater.Instance.CheckForUpdateSync());
+            File.WriteAllText(Path.Combine(server.Updates, "LicenseView-99.0.exe"), "installer");
+            Assert.True(LicenseView.ApiUpdater.Instance.CheckForUpdateSync());
+        }
+
+        [Fact]
         public void NoNewerVersionNoUpdate()
         {
             Assert.False(ApiAutoUpdater.Instance.CheckForUpdateSync());
