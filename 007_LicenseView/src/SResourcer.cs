@@ -32,11 +32,11 @@ namespace LicenseView
 
         public string GetResourceString(string str)
         {
-            // The culture is read again on every lookup, so a change stored by SetCulture takes
-            // effect on the next call without a new instance.
-            m_CInfo = new System.Globalization.CultureInfo(SResourcer.GetCulture(), true);
+            // An instance made with a culture keeps it. One made without reads the saved culture
+            // again on every lookup, so a change stored by SetCulture takes effect on its next call.
+            System.Globalization.CultureInfo cInfo = m_CInfo ?? new System.Globalization.CultureInfo(SResourcer.GetCulture(), true);
             // Returns null when the key is in no resource set for this culture or its fallbacks.
-            return m_ResourceManager.GetString(str, m_CInfo);
+            return m_ResourceManager.GetString(str, cInfo);
         }
 
         public static string GetCulture()

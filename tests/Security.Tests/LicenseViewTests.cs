@@ -98,6 +98,8 @@ namespace Security.Tests
                 SResourcer.SetCulture("en");
             }
             Assert.Equal("Greek", new SResourcer().GetResourceString("Greek"));
+            // The form made at start with the stored culture keeps it until the next start.
+            Assert.Equal("Ελληνικά", new SResourcer("el").GetResourceString("Greek"));
         }
 
         [Fact]
