@@ -96,6 +96,9 @@ namespace LicenseView
 
 			// fill the fields
             _getCredentials();
+            // A failed read has already shown the error and disposed the form.
+            if (IsDisposed)
+                return;
             ReadMachineInfo();
             ReadUserID();
             ReadLog();

@@ -110,7 +110,7 @@ namespace LicenseView
                 psInfo.FileName = Path.Combine(runPath, "AutoUpdater.exe");
                 psInfo.WindowStyle = ProcessWindowStyle.Normal;
 
-                Process.Start(psInfo);
+                Process.Start(psInfo)?.Dispose();
                
             }
 
@@ -207,7 +207,7 @@ namespace LicenseView
                 }
                 psInfo.WindowStyle = ProcessWindowStyle.Normal;
 
-                Process updater = Process.Start(psInfo);
+                Process.Start(psInfo)?.Dispose();
                 return;
             }
 

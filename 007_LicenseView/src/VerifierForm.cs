@@ -515,8 +515,9 @@ namespace LicenseView
             // Check for termination signal
             if (message.Equals("_KILL_"))
             {
-                Dispose();
                 Close();
+                Dispose();
+                return;
             }
 
             // Append and scroll to bottom
@@ -640,8 +641,8 @@ namespace LicenseView
 
         private void SettingsButton_Click(object sender, EventArgs e)
         {
-            var settingsForm = new Settings(_Instance, sR, UserID);
-            settingsForm.ShowDialog();
+            using (var settingsForm = new Settings(_Instance, sR, UserID))
+                settingsForm.ShowDialog();
         }
         #endregion
         #region Manually import
