@@ -26,11 +26,11 @@ namespace LicenseVerifierLibrary
 
         public override void WriteLine(string value)
         {
-            OutputDebugString(value);
+            OutputDebugString(value ?? string.Empty);
 
             // A newline is added only when the message has none, so multi-line text is not
             // terminated twice.
-            if (!value.Contains("\n"))
+            if (value == null || !value.Contains("\n"))
                 OutputDebugString("\n");
         }
     }

@@ -62,8 +62,7 @@ namespace LicenseVerifierLibrary
 
         private void Write(string message)
         {
-            // hh is the 12-hour clock with no AM/PM, so 14:05:09 is written as 02:05:09.
-            logs.Add(String.Format("{0} -- {1}", DateTime.Now.ToString("dd/MM/yyyy - hh:mm:ss"), message));
+            logs.Add(String.Format("{0} -- {1}", DateTime.Now.ToString("dd/MM/yyyy - HH:mm:ss"), message));
         }
 
         public void Init(bool WriteInFile)

@@ -148,7 +148,8 @@ namespace LicenseVerifierLibrary.Tools
             }
             catch (WebException ex)
             {
-                return ex.Response != null;
+                using (ex.Response)
+                    return ex.Response != null;
             }
             catch
             {
@@ -231,9 +232,12 @@ namespace LicenseVerifierLibrary.Tools
             }
             catch (WebException ex)
             {
-                if (ex.Response != null)
-                    return true;
-                return false;
+                using (ex.Response)
+                {
+                    if (ex.Response != null)
+                        return true;
+                    return false;
+                }
             }
             catch
             {
@@ -291,7 +295,7 @@ namespace LicenseVerifierLibrary.Tools
 
                 if (System.IO.Directory.Exists(logDirPath) && System.IO.File.Exists(logFilePath))
                 {
-                    string logMessage = $"{DateTime.Now:dd/MM/yyyy - hh:mm:ss} -- [LocalBackend] {message}";
+                    string logMessage = $"{DateTime.Now:dd/MM/yyyy - HH:mm:ss} -- [LocalBackend] {message}";
                     System.IO.File.AppendAllText(logFilePath, logMessage + Environment.NewLine);
                 }
             }

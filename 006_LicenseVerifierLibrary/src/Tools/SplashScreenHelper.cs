@@ -244,7 +244,11 @@ namespace LicenseVerifierLibrary.Tools
                         {
                             if (stream != null)
                             {
-                                return Image.FromStream(stream);
+                                // The copy no longer needs the stream, which is closed here.
+                                using (var loaded = Image.FromStream(stream))
+                                {
+                                    return new Bitmap(loaded);
+                                }
                             }
                         }
                     }
