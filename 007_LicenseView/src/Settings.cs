@@ -422,8 +422,8 @@ namespace LicenseView
 		// ----------------------------------------------------------------
 		private void CancelButton_Click(object sender, EventArgs e)
 		{
-			this.Dispose();
 			this.Close();
+			this.Dispose();
 		}
 
         // ----------------------------------------------------------------

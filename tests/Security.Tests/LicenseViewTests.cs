@@ -77,6 +77,18 @@ namespace Security.Tests
 
             Assert.Equal(new object[] { "bob", "", "http://127.0.0.1:3128", "", "" }, license.GetCredentials().Rows[0].ItemArray);
             Assert.True(license.GetLog());
+
+            // Cancel on the modal dialog gives the window that opened it back to the user.
+            using (Form owner = new Form())
+            using (LicenseView.Settings form = new LicenseView.Settings(license, new SResourcer(), "alice"))
+            using (Timer timer = new Timer { Interval = 200 })
+            {
+                owner.Show();
+                timer.Tick += (s, e) => { timer.Stop(); Find<Button>(form, "btnCancel").PerformClick(); };
+                form.Shown += (s, e) => timer.Start();
+                form.ShowDialog(owner);
+                Assert.True(owner.Enabled);
+            }
         }
 
         [Fact]
