@@ -18,7 +18,7 @@ build() {
     dotnet build Security.sln -nologo -v q -clp:ErrorsOnly
     # Install layout: the library where CheckLicense loads it, the updater where the library starts it.
     mkdir -p "$pf/C.C.S/LicenseVerifierLibrary" "$pf/VELVORIX/LicenseTools"
-    cp 006_LicenseVerifierLibrary/bin/Debug/*.dll* "$pf/C.C.S/LicenseVerifierLibrary/"
+    cp LicenseVerifierLibrary/bin/Debug/*.dll* "$pf/C.C.S/LicenseVerifierLibrary/"
     cp stubs/AutoUpdater/bin/Debug/AutoUpdater.exe "$pf/VELVORIX/LicenseTools/"
 }
 
@@ -57,8 +57,8 @@ server)
     exec mono stubs/LicenseServer/bin/Debug/LicenseServer.exe 5000 --updates "$out/updates" ;;
 licenseview)
     server
-    cp stubs/client.config 007_LicenseView/bin/Debug/LicenseView.exe.config
-    run 007_LicenseView/bin/Debug/LicenseView.exe "${@:2}" ;;
+    cp stubs/client.config LicenseView/bin/Debug/LicenseView.exe.config
+    run LicenseView/bin/Debug/LicenseView.exe "${@:2}" ;;
 example)
     server
     cp stubs/client.config examples/CheckLicenseExample/bin/Debug/CheckLicenseExample.exe.config
