@@ -265,8 +265,7 @@ namespace LicenseView
 				this.PassText.Text = DT.Rows[0].ItemArray[1].ToString();
 				this.AddressText.Text = DT.Rows[0].ItemArray[2].ToString();
 
-                string domain = DT.Rows[0].ItemArray[3].ToString();
-                this.DomainText.Text = domain;
+                this.DomainText.Text = DT.Rows[0].ItemArray[3].ToString();
 			}
 			catch
 			{
@@ -431,8 +430,8 @@ namespace LicenseView
         {
             // The dialog always gets the user ID given to the constructor, not the one shown in
             // txtUID. The shown ID is reread afterwards.
-            RegistrationForm registrationId = new RegistrationForm(_Instance, this.userid);
-            registrationId.ShowDialog();
+            RegistrationForm registrationForm = new RegistrationForm(_Instance, this.userid);
+            registrationForm.ShowDialog();
             ReadUserID();
         }
 
@@ -471,9 +470,9 @@ namespace LicenseView
                 }
                 
                 // create the library instance
-                Check _Instance = new Check();
-                // This local _Instance shadows the field, so the connection test runs on a new
-                // Check object and never uses the verifier passed to the constructor.
+                Check check = new Check();
+                // The connection test runs on a new Check object and never uses the verifier
+                // passed to the constructor.
                 string[] args = new string[1];
 
                 args[0] = "TestConnection";
@@ -487,14 +486,13 @@ namespace LicenseView
                     language = "en";
                 }
 
-                _Instance.PerformTest = true;
-                _Instance.Init(args, language);
+                check.PerformTest = true;
+                check.Init(args, language);
                 // true.ToString() passes "True", capitalised.
-                _Instance.SetParameters(1, true.ToString());
-                bool status;
-                status = _Instance.CheckRun(args[0], 1, true, false);
+                check.SetParameters(1, true.ToString());
+                bool status = check.CheckRun(args[0], 1, true, false);
                 // The licence is freed before the wait cursor is reset and the result is shown.
-                _Instance.FreeLicense();
+                check.FreeLicense();
                 Cursor.Current = Cursors.Default;
                 
                 // show result
@@ -521,8 +519,8 @@ namespace LicenseView
 
         private void btnOpenLog_Click(object sender, EventArgs e)
         {
-            var dir =Path.Combine(new string[] { Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),"VELVORIX", "Log", "log.txt" });
-            OpenLogFile(dir);
+            var logPath =Path.Combine(new string[] { Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),"VELVORIX", "Log", "log.txt" });
+            OpenLogFile(logPath);
         }
 
         private void btnResetLogs_Click(object sender, EventArgs e)

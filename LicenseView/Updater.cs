@@ -230,10 +230,10 @@ namespace LicenseView
 
                 xmlpath = System.IO.Path.Combine(xmlpath, "LicenseToolsUpdate.xml");
 
-                System.Version currect_version = Assembly.GetExecutingAssembly().GetName().Version;
+                System.Version current_version = Assembly.GetExecutingAssembly().GetName().Version;
 
                 string full_version = string.Format("{0}.{1}.{2}",
-                    currect_version.Major.ToString(), currect_version.Minor.ToString(), currect_version.Build.ToString());
+                    current_version.Major.ToString(), current_version.Minor.ToString(), current_version.Build.ToString());
 
                 string DownPath = System.IO.Path.GetDirectoryName(Assembly.GetAssembly(typeof(VerifierForm)).Location);
 
@@ -255,7 +255,7 @@ namespace LicenseView
                 ds.Tables["ResourceInfo"].Rows.Add(new object[] { culture });
                 // Values follow the column order above: Program, MajorVersion, FullVersion,
                 // DownPath, InstallPath.
-                ds.Tables["DownloadInfo"].Rows.Add(new object[] { "LicenseTools", currect_version.Major.ToString(), full_version, "LicenseVerifier/LicenseTools", DownPath });
+                ds.Tables["DownloadInfo"].Rows.Add(new object[] { "LicenseTools", current_version.Major.ToString(), full_version, "LicenseVerifier/LicenseTools", DownPath });
 
                 // Overwrites any earlier instruction file, so only the latest request is kept.
                 ds.WriteXml(xmlpath);

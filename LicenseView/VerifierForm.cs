@@ -426,7 +426,7 @@ namespace LicenseView
                         {
                             try 
                             {
-                                var result = MessageBox.Show(
+                                MessageBox.Show(
                                     $"License View {updateResult.LatestVersion} has been downloaded.\n\nThe update will now be installed.",
                                     "Update Ready",
                                     MessageBoxButtons.OK,
