@@ -59,13 +59,13 @@ namespace CheckLicense
 
         private void btnChangeId_Click(object sender, System.EventArgs e)
         {
-            ChangeID chat=new ChangeID(re,lic,act);
-            chat.ShowDialog();
+            ChangeID changeId=new ChangeID(re,lic,act);
+            changeId.ShowDialog();
             // ChangeID returns the act it was given unless the change succeeded, so an earlier
             // LOAD_FILE survives a cancelled change but is replaced by a successful one.
-            act=chat._act;
+            act=changeId._act;
             if (act == Check.ACTIONS.CHANGED_ID)
-                BCurUserCode.Text = chat.newuser;
+                BCurUserCode.Text = changeId.newuser;
         }
 
         private void btnOpen_Click(object sender, System.EventArgs e)

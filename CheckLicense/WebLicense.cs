@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Windows.Forms;
-using CheckLicense;
 
 namespace CheckLicense
 {
@@ -79,7 +78,6 @@ namespace CheckLicense
 
                     assembly = Assembly.LoadFrom(LVFPath);
                 }
-                string name = assembly.FullName;
                 // If anything here throws, _Instance stays null. Later wrapped calls then fail
                 // inside their try blocks and return their fallback values, while Update and Reset
                 // throw to the caller.
@@ -119,7 +117,6 @@ namespace CheckLicense
                 {
                     System.Type _t = Type.GetTypeFromProgID("LicenseVerifierLibrary.License");
                     System.Reflection.Assembly assembly = _t.Assembly;
-                    string name = assembly.FullName;
                     _Instance =
                         assembly.CreateInstance(_t.FullName, true, BindingFlags.CreateInstance, null, null, null, null);
                     System.Reflection.MethodInfo method = _Instance.GetType().GetMethod("FreeLicense");
@@ -405,8 +402,7 @@ namespace CheckLicense
         {
             try
             {
-                string str = (string)_Instance.GetType().GetMethod("GetErrors").Invoke(_Instance, null);
-                return str;
+                return (string)_Instance.GetType().GetMethod("GetErrors").Invoke(_Instance, null);
             }
             catch
             {
