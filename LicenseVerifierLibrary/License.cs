@@ -582,10 +582,10 @@ namespace LicenseVerifierLibrary
                     culture = "en";
                 }
 
-                Version scriptProcessorVersion = Assembly.GetExecutingAssembly().GetName().Version;
-                string currentVersion = scriptProcessorVersion.Major + "." +
-                                        scriptProcessorVersion.Minor + "." +
-                                        scriptProcessorVersion.Build;
+                Version libraryVersion = Assembly.GetExecutingAssembly().GetName().Version;
+                string currentVersion = libraryVersion.Major + "." +
+                                        libraryVersion.Minor + "." +
+                                        libraryVersion.Build;
                 string txtVersionPath = _fileSvc.GetLocalPath() + @"\Update.ini";
 
                 // StreamWriter overwrites any previous Update.ini, and the using block closes it
@@ -664,10 +664,10 @@ namespace LicenseVerifierLibrary
                 if (string.IsNullOrEmpty(culture))
                     culture = "en";
 
-                Version ProcessorVersion = Assembly.GetExecutingAssembly().GetName().Version;
-                string currentVersion = ProcessorVersion.Major + "." +
-                                        ProcessorVersion.Minor + "." +
-                                        ProcessorVersion.Build;
+                Version libraryVersion = Assembly.GetExecutingAssembly().GetName().Version;
+                string currentVersion = libraryVersion.Major + "." +
+                                        libraryVersion.Minor + "." +
+                                        libraryVersion.Build;
                 string xmlVersionPath = this._fileSvc.GetLocalPath() + @"\LicenseUpdate.xml";
 
                 DataSet dsxml = new DataSet("Instructions");
@@ -683,7 +683,7 @@ namespace LicenseVerifierLibrary
                 dsxml.Tables["DownloadInfo"].Columns.Add("InstallPath");
 
                 dsxml.Tables["ResourceInfo"].Rows.Add(culture);
-                dsxml.Tables["DownloadInfo"].Rows.Add("LicenseVerifier", ProcessorVersion.Major.ToString(), currentVersion, "LicenseVerifier", "");
+                dsxml.Tables["DownloadInfo"].Rows.Add("LicenseVerifier", libraryVersion.Major.ToString(), currentVersion, "LicenseVerifier", "");
 
                 dsxml.WriteXml(xmlVersionPath);
                 #endregion

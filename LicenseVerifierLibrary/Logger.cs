@@ -21,9 +21,9 @@ namespace LicenseVerifierLibrary
         private IConfigService _confSvc;
         private IFilesService _fileSvc;
 
-        public Logger(IConfigService confvc, IFilesService fileSvc)
+        public Logger(IConfigService confSvc, IFilesService fileSvc)
         {
-            this._confSvc = confvc;
+            this._confSvc = confSvc;
             this._fileSvc = fileSvc;
         }
 
@@ -77,10 +77,10 @@ namespace LicenseVerifierLibrary
                 this.Write(message);
         }
 
-        public void LogError(string message, bool writetoLER = false)
+        public void LogError(string message, bool writeToGeneralError = false)
         {
             this.LogInfo("ERROR: " + message);
-            if (writetoLER)
+            if (writeToGeneralError)
             {
                 this._confSvc.Write(GeneralError_LOGKEY, message, string.Empty);
             }

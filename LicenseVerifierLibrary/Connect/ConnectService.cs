@@ -149,11 +149,10 @@ namespace LicenseVerifierLibrary.Connect
                 {
                     return false;
                 }
-                _logSvc.LogInfo("Free response: " + response.Content.ToString());
+                _logSvc.LogInfo("Free response: " + response.Content);
                 // The body must be the literal text true or false; anything else throws and ends
                 // up returning false.
-                bool res = bool.Parse(response.Content.ToString());
-                return res;
+                return bool.Parse(response.Content);
             }
             catch (Exception ex)
             {

@@ -5,10 +5,10 @@ namespace LicenseVerifierLibrary.Interfaces
         void Init(bool WriteInFile);
         void LogInfo(string message);
         /// <summary>
-        /// writetoLER set to true marks the message for an extra error destination apart from the
-        /// plain log.
+        /// writeToGeneralError set to true also stores the message as the general error, which
+        /// GetErrors reports.
         /// </summary>
-        void LogError(string message, bool writetoLER = false);
+        void LogError(string message, bool writeToGeneralError = false);
         void Flush();
         void DeleteFile();
     }
