@@ -81,8 +81,7 @@ namespace Security.Tests
             Assert.Equal(WebLicense.LICENSE_ERROR.LICENSE_DENIED, check.GetLastError());
 
             check.FreeLicense();
-            lock (server.Output)
-                Assert.Contains(server.Output, line => line != null && line.StartsWith("POST LicenseAuth/free") && line.Contains("\"userId\":\"alice\""));
+            Assert.True(server.Printed(line => line.StartsWith("POST LicenseAuth/free") && line.Contains("\"userId\":\"alice\"")));
         }
     }
 }

@@ -136,6 +136,22 @@ namespace Security.Tests
             throw new InvalidOperationException("The licence server stand-in did not start");
         }
 
+        /// <summary>
+        /// Whether the stand-in printed a matching line. Its output arrives asynchronously, so this
+        /// waits up to five seconds for it.
+        /// </summary>
+        public bool Printed(Predicate<string> match)
+        {
+            for (int i = 0; i < 50; i++)
+            {
+                lock (Output)
+                    if (Output.Exists(line => line != null && match(line)))
+                        return true;
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
         public void Dispose()
         {
             process.Kill();
